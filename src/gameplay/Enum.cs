@@ -13,4 +13,10 @@ namespace gameplay
     /// </summary>
     public delegate bool SingleZombieFilter(Zombie zombie);
     public delegate List<Zombie> ZombieFilter(List<Zombie> zombieList);
+
+    public delegate void OnPlay(EffectData effectData);
+    /// <summary>
+    /// Destroy identifies the effect by a uint ID, not by the EffectData passed on play.
+    /// </summary>
+    public delegate void OnDestroy(uint effectID);
 }

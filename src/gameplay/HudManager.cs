@@ -79,7 +79,7 @@ namespace gameplay
                 tran.anchoredPosition = newPosition;
                 Color ctmp = floatingWord.color;
 
-                // Alpha stays 1 until the last 0.35 s, then falls to 0; with time 1, at 0.825 s it
+                // Alpha stays 1 for the first 0.35 s, then falls to 0 at the end; with time 1, at 0.825 s it
                 // is 0.175/0.65, about 0.27. A time at or below 0.35 makes the divisor zero or
                 // negative, which the clamp turns to full or no opacity.
                 floatingWord.color = new Color(ctmp.r, ctmp.g, ctmp.b, Mathf.Min(1, Mathf.Max(0, (maxTime - nxtTime) / (maxTime - FLOATING_WORD_FADE_TIME_OFFSET))));

@@ -4,8 +4,6 @@ using gameplay.modeleffect;
 
 namespace gameplay {
 
-	public delegate void ZombieAnimCallback();
-
 	[XLua.LuaCallCSharp(XLua.GenFlag.No)]
 	public class Zombie : MonoBehaviour{
 
@@ -323,11 +321,11 @@ namespace gameplay {
 			trans = trans == null ? transform : trans;
 
 			EffectData data = _effectSystem.playEffect (effectPath, trans, pos, rotation, scale, life);
-			_effects.Add (effectPath, data.id);
+			_effects[effectPath] = data.id;
 			// The dictionary entry is removed only when the effect system reports destruction, so
 			// delEffect and clearEffect rely on this callback to empty _effects.
 			data.onDestroy = (uint effectID)=>{
-				if(_effects.ContainsKey(effectPath)){
+				if(_effects.ContainsKey(effectPath) && _effects[effectPath] == effectID){
 					_effects.Remove(effectPath);
 				}
 			};

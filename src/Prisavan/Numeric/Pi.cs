@@ -44,10 +44,7 @@ namespace Prisavan.Numeric {
                 Array.Copy(d, 1, d, 0, n);
                 BigArithmetic.Multiply(v, s, n, t, n); // v = s / d
                 const int c = 2;
-                int b = v[1] - 1, d1 = v[n] - b;
-                // Stop once the last element of v is within one of v[1] - 1.
-                if (d1 <= 1 && d1 >= -1)
-                    break;
+                int b = (byte)(v[1] - 1);
                 i = c;
                 // If every element from index 2 on equals b, i reaches n and the outer loop ends
                 // without multiplying pi.

@@ -36,11 +36,8 @@ namespace sdk.wechat {
             _java.CallStatic("sendImg", targetScene, imgUrl, title, description);
         }
 
-        /// <summary>
-        /// The Java method "sendImg" is called here with five arguments.
-        /// </summary>
         public void sendWebPage(int targetScene, string pageUrl, string thumbImgUrl, string title, string description) {
-            _java.CallStatic("sendImg", targetScene, pageUrl, thumbImgUrl, title, description);
+            _java.CallStatic("sendWebPage", targetScene, pageUrl, thumbImgUrl, title, description);
         }
     }
 }
