@@ -23,8 +23,8 @@ namespace Prisavan.Numeric {
             var x = read(v, m);
             // sqrt(V / 256^(m-1)) * 256^(n-1) and its inverse, floored; flooring inside the root
             // does not change the floor of the root.
-            var root = sqrt(x * BigInteger.Pow(256, 2 * n - 2) / BigInteger.Pow(256, m - 1));
-            var inverse = sqrt(BigInteger.Pow(256, 2 * n + m - 3) / x);
+            var root = rootFloor(x * BigInteger.Pow(256, 2 * n - 2) / BigInteger.Pow(256, m - 1));
+            var inverse = rootFloor(BigInteger.Pow(256, 2 * n + m - 3) / x);
             store(inverse, u, n);
             store(root, w, n);
         }
@@ -67,7 +67,7 @@ namespace Prisavan.Numeric {
         /// <summary>
         /// Floor of the square root by Newton's method, starting above the root.
         /// </summary>
-        private static BigInteger sqrt(BigInteger x) {
+        private static BigInteger rootFloor(BigInteger x) {
             if (x.IsZero)
                 return x;
             var r = BigInteger.One << (int)((x.GetBitLength() + 1) / 2);
