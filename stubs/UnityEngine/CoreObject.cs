@@ -72,12 +72,9 @@ namespace UnityEngine
         // Copies what a clone keeps of this component: its serialized fields (public, or [SerializeField]).
         internal virtual void CopyTo(Component target, Dictionary<Object, Object> map)
         {
-            for (var t = GetType(); t != typeof(Component); t = t.BaseType)
+            foreach (var f in Serialized.Fields(GetType()))
             {
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (Serialized.IsSerialized(f)) f.SetValue(target, Serialized.Copy(f.GetValue(this), f.FieldType, map));
-                }
+                f.SetValue(target, Serialized.Copy(f.GetValue(this), f.FieldType, map));
             }
         }
     }
@@ -200,7 +197,19 @@ namespace UnityEngine
     // plain, Unity object, [Serializable] or array/list types.
     internal static class Serialized
     {
-        internal static bool IsSerialized(FieldInfo f)
+        // The serialized fields of a type and its bases (a base's private ones too), up to Component.
+        internal static IEnumerable<FieldInfo> Fields(Type type)
+        {
+            for (var t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+            {
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (IsSerialized(f)) yield return f;
+                }
+            }
+        }
+
+        static bool IsSerialized(FieldInfo f)
         {
             if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) return false;
             if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) return false;
@@ -219,12 +228,9 @@ namespace UnityEngine
         // As Unity's serializer leaves them: no null string, array, list or [Serializable] class.
         internal static void InitDefaults(Component c)
         {
-            for (var t = c.GetType(); t != typeof(Component); t = t.BaseType)
+            foreach (var f in Fields(c.GetType()))
             {
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (IsSerialized(f) && f.GetValue(c) == null) f.SetValue(c, Default(f.FieldType));
-                }
+                if (f.GetValue(c) == null) f.SetValue(c, Default(f.FieldType));
             }
         }
 
@@ -253,12 +259,11 @@ namespace UnityEngine
                 foreach (var item in list) copy.Add(Copy(item, type.GetGenericArguments()[0], map));
                 return copy;
             }
-            var fields = value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (value.GetType().IsValueType && value.GetType().Namespace == "UnityEngine") return value;
             object result = value.GetType().IsValueType ? value : Activator.CreateInstance(value.GetType(), true);
-            foreach (var f in fields)
+            foreach (var f in Fields(value.GetType()))
             {
-                if (IsSerialized(f)) f.SetValue(result, Copy(f.GetValue(value), f.FieldType, map));
+                f.SetValue(result, Copy(f.GetValue(value), f.FieldType, map));
             }
             return result;
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace uiext.tableview {
     /// <summary>
@@ -9,24 +8,24 @@ namespace uiext.tableview {
     /// </summary>
     [Serializable]
     public class TVSerializableDictionary<TKey, TValue> {
-        [SerializeField] List<TKey> _keys = new List<TKey>();
-        [SerializeField] List<TValue> _values = new List<TValue>();
+        public List<TKey> keys = new List<TKey>();
+        public List<TValue> values = new List<TValue>(); // values[i] belongs to keys[i]
 
         public TValue this[TKey key] {
             set {
-                int i = _keys.IndexOf(key);
+                int i = keys.IndexOf(key);
                 if (i < 0) {
-                    _keys.Add(key);
-                    _values.Add(value);
+                    keys.Add(key);
+                    values.Add(value);
                 } else {
-                    _values[i] = value;
+                    values[i] = value;
                 }
             }
         }
 
         public bool TryGetValue(TKey key, out TValue value) {
-            int i = _keys.IndexOf(key);
-            value = i < 0 ? default(TValue) : _values[i];
+            int i = keys.IndexOf(key);
+            value = i < 0 ? default(TValue) : values[i];
             return i >= 0;
         }
     }
