@@ -141,8 +141,13 @@ namespace UnityEngine
 
         static string Key(string path) { return path.Replace('\\', '/'); }
 
-        /// <summary>Stand-in only: the host registers the assets that the game loads by path.</summary>
-        public static void Register(string path, Object asset) { assets[Key(path)] = asset; }
+        /// <summary>Stand-in only: the host registers the assets that the game loads by path. A
+        /// registered prefab stays out of the scene.</summary>
+        public static void Register(string path, Object asset)
+        {
+            if (asset is GameObject go) go.isAsset = true;
+            assets[Key(path)] = asset;
+        }
 
         public static Object Load(string path)
         {
