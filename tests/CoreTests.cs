@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using core;
 using pool;
 using task;
 using UnityEngine;
@@ -11,8 +10,7 @@ namespace Tests
     {
         static TaskManager StartGame()
         {
-            Host.Reset();
-            new GameObject("GameMain").AddComponent<GameMain>();
+            Game.Start();
             return TaskManager.getInstance();
         }
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using core;
 using gameplay;
 using gameplay.modeleffect;
 using UnityEngine;
@@ -16,8 +15,7 @@ namespace Tests
 
         static EffectSystem StartGame(params string[] paths)
         {
-            Host.Reset();
-            new GameObject("GameMain").AddComponent<GameMain>();
+            Game.Start();
             root = new GameObject("Root").transform;
             foreach (var p in paths) Resources.Register("Effects\\Prefabs\\" + p, Host.Prefab(p.Split('/')[1]));
             EffectSystem.getInstance().destroyAllEffectsImmediately(); // drop what earlier tests left

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using net;
@@ -14,7 +13,7 @@ public class HttpTests
     class Server : IDisposable
     {
         readonly HttpListener _listener = new HttpListener();
-        public readonly string url = "http://127.0.0.1:" + FreePort() + "/";
+        public readonly string url = "http://127.0.0.1:" + Tests.Game.FreePort() + "/";
         public HttpListenerRequest request;
         public string body;
 
@@ -39,22 +38,12 @@ public class HttpTests
         public void Dispose() { _listener.Close(); }
     }
 
-    static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
     // Sends on the game's TaskManager and runs frames until onResponse fires.
     static (int err, int code, string msg) Send(HttpClient client)
     {
         (int, int, string)? result = null;
         client.onResponse = (e, c, m) => result = (e, c, m);
-        Host.Reset();
-        new GameObject("GameMain").AddComponent<core.GameMain>();
+        Tests.Game.Start();
         client.send();
         for (var end = DateTime.Now.AddSeconds(10); result == null && DateTime.Now < end; Thread.Sleep(5)) Host.Frame(1f / 30);
         Assert.NotNull(result);
@@ -106,7 +95,7 @@ public class HttpTests
         Assert.Equal((1, 404), (err, code));
         Assert.Contains("404", msg);
 
-        (err, code, msg) = Send(HttpClient.create(HttpClient.GET, "http://127.0.0.1:" + FreePort() + "/"));
+        (err, code, msg) = Send(HttpClient.create(HttpClient.GET, "http://127.0.0.1:" + Tests.Game.FreePort() + "/"));
         Assert.Equal((1, 0), (err, code));
         Assert.NotEmpty(msg);
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using uiext;
 using unityext;
@@ -80,10 +79,7 @@ public class UiHelpersTests
         // A 3x2 PNG, sent once the test opens the gate.
         var png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAIAAAASFvFNAAAAEElEQVR42mP4z8AAQQxwFgBB0gX7b/EWxwAAAABJRU5ErkJggg==");
         var gate = new ManualResetEventSlim();
-        var port = new TcpListener(IPAddress.Loopback, 0);
-        port.Start();
-        var url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-        port.Stop();
+        var url = "http://127.0.0.1:" + Tests.Game.FreePort() + "/";
         using var listener = new HttpListener();
         listener.Prefixes.Add(url);
         listener.Start();

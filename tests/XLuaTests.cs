@@ -1,4 +1,3 @@
-using core;
 using ptclext;
 using unityext;
 using UnityEngine;
@@ -90,8 +89,7 @@ namespace Tests
         [Fact]
         public void BoundLuaClassesAndScriptsAreReachedFromTheirGameObject()
         {
-            Host.Reset();
-            var luaEnv = new GameObject("GameMain").AddComponent<GameMain>().luaEnv;
+            var luaEnv = Game.Start().luaEnv;
             luaEnv.DoString(@"Tank = {}
                 function Tank.awake(self, go) self.owner = tostring(go) self.t = 0 end
                 function Tank.update(self, dt) self.t = self.t + dt end");
