@@ -27,7 +27,7 @@ namespace xluaext
         protected virtual void Awake()
         {
             LuaEnv luaEnv = GameMain.getInstance().luaEnv;
-            foreach (string clsname in luaClassNames ?? new string[0])
+            foreach (string clsname in luaClassNames)
             {
                 LuaTable cls = luaEnv.Global.Get<LuaTable>(clsname);
                 if (cls == null)

@@ -22,11 +22,11 @@ namespace xluaext
             LuaTable meta = luaEnv.NewTable();
             meta.Set("__index", luaEnv.Global);
             _scriptEnv.SetMetaTable(meta);
-            foreach (Injection injection in injections ?? new Injection[0])
+            foreach (Injection injection in injections)
             {
                 _scriptEnv.Set(injection.variable, injection.value);
             }
-            luaEnv.DoString(luaScript ?? "", name, _scriptEnv);
+            luaEnv.DoString(luaScript, name, _scriptEnv);
         }
 
         public LuaTable getLua()

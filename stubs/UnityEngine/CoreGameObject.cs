@@ -109,7 +109,7 @@ namespace UnityEngine
         {
             bool rooted = name.StartsWith("/");
             var parts = name.Trim('/').Split('/');
-            foreach (var go in Host.objects.ToArray())
+            foreach (var go in Host.objects)
             {
                 if (!go.inScene || !go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
                 var t = go.transform;

@@ -36,7 +36,6 @@ namespace UnityEngine
             foreach (var mb in behaviours) if (mb.started && Live(mb)) Messages.Send(mb, "Update");
             foreach (var co in coroutines.ToArray())
             {
-                if (co.done) continue;
                 if (!Live(co.owner) || !co.Step()) coroutines.Remove(co);
             }
             afterUpdate?.Invoke(dt);
@@ -84,7 +83,7 @@ namespace UnityEngine
         static List<MonoBehaviour> LiveBehaviours()
         {
             var list = new List<MonoBehaviour>();
-            foreach (var go in objects.ToArray())
+            foreach (var go in objects)
             {
                 foreach (var c in go.components) if (c is MonoBehaviour mb && Live(mb)) list.Add(mb);
             }

@@ -5,9 +5,6 @@ namespace UnityEngine
 {
     public class Texture2D : Object
     {
-        // The encoded image as loaded; pixels are not decoded.
-        internal byte[] bytes;
-
         public Texture2D(int width, int height)
         {
             this.width = width;
@@ -27,7 +24,6 @@ namespace UnityEngine
             if (data[12] != 'I' || data[13] != 'H' || data[14] != 'D' || data[15] != 'R') return false;
             width = BigEndian(data, 16);
             height = BigEndian(data, 20);
-            bytes = data;
             return true;
         }
 

@@ -6,11 +6,8 @@ namespace XLua
     /// <summary>Marks a type that Lua calls into; generation options are ignored here.</summary>
     public class LuaCallCSharpAttribute : Attribute
     {
-        public GenFlag Flag { get; private set; }
-
         public LuaCallCSharpAttribute(GenFlag flag = GenFlag.No)
         {
-            Flag = flag;
         }
     }
 

@@ -32,10 +32,6 @@ namespace XLua
         public static void EndObjectRegister(Type type, IntPtr L, ObjectTranslator translator, LuaCSFunction csIndexer,
             LuaCSFunction csNewIndexer, Type base_type, LuaCSFunction arrayIndexer, LuaCSFunction arrayNewIndexer)
         {
-            if (csIndexer != null || csNewIndexer != null || base_type != null || arrayIndexer != null || arrayNewIndexer != null)
-            {
-                throw new NotSupportedException("indexers and base types are not supported by this xLua stand-in");
-            }
             translator.setObjMeta(L, type);
         }
 

@@ -262,6 +262,7 @@ namespace uiext.tableview {
             MonoBehaviour view;
             if (pool.Count > 0) {
                 view = pool.Pop();
+                bind(item, view);
             } else if (isCell) {
                 var cell = Instantiate(cellTemplates.Find(t => t.identifier == identifier), content);
                 cell.identifier = identifier;
@@ -297,7 +298,6 @@ namespace uiext.tableview {
         }
 
         void refresh(Item item, MonoBehaviour view, int reloadTag) {
-            bind(item, view);
             var cell = view as TableViewCell;
             var adornment = view as TableViewAdornment;
             if (cell != null) {
