@@ -72,6 +72,10 @@ namespace Tests
             Assert.Equal(new[] { d.id }, destroyed);
             Assert.False(d.effectGo != null || ps.isPlaying || go.activeSelf);
             Assert.Equal("EffectPools", go.transform.parent.name);
+            // An ended effect is no longer in use: destroying it again calls nothing.
+            EffectSystem.getInstance().destroyEffectImmediatelyByID(d.id);
+            EffectSystem.getInstance().destroyAllEffectsImmediately();
+            Assert.Equal(new[] { d.id }, destroyed);
 
             var again = Play("T2/Life", 1);
             Host.Frame(0.1f);
@@ -147,6 +151,11 @@ namespace Tests
             z.delEffect("T6/Burn");
             Host.Frame(0.1f);
             Assert.Null(second.effectGo);
+            Assert.NotNull(Add(false));
+
+            // Deleted before it was shown: its end is still reported, so the path is free again.
+            z.delEffect("T6/Burn");
+            Host.Run(0.2f);
             Assert.NotNull(Add(false));
         }
 

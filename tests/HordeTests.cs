@@ -71,6 +71,14 @@ namespace Tests
             Assert.False(z.gameObject.activeSelf);
             Assert.Same(z, mgr.spawnZombie(1, "HordeWalker", Vector3.zero, 1f, Vector3.forward));
             Assert.False(z.isOutside);
+
+            // killAllZombies goes on past a zombie whose model has no pool.
+            var zs = new List<Zombie> { z };
+            for (int i = 0; i < 3; i++) zs.Add(mgr.spawnZombie(1, "HordeWalker", Vector3.zero, 0f, Vector3.forward));
+            zs[2].modelID = "HordeNoPool";
+            mgr.killAllZombies();
+            Host.Frame(0.1f);
+            Assert.All(zs, k => Assert.True(!k || !k.gameObject.activeSelf));
         }
 
         [Fact]

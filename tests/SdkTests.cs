@@ -43,16 +43,17 @@ public class SdkTests
     }
 
     [Fact]
-    public void Empty_code_loads_no_ad_and_play_calls_back_nothing()
+    public void Empty_code_loads_no_ad_and_play_calls_back_the_failures()
     {
         Host.Reset();
         var mgr = new SDKManager();
         mgr.init();
         mgr.UnionMgr.initRewardVideo("", 3);
         Assert.Equal(3, Host.log.Count(l => l.StartsWith("[Error] RewardVideoAdListener error")));
-        int calls = 0;
-        mgr.UnionMgr.RewardVideo.play((e, c, m) => calls++);
-        Assert.Equal(0, calls);
+        var calls = new List<(int, int, string)>();
+        mgr.UnionMgr.RewardVideo.play((e, c, m) => calls.Add((e, c, m)));
+        var loadError = ((int)ErrCode.LoadAdError, -1, "no code id");
+        Assert.Equal(new[] { ((int)ErrCode.NeedLoadVideo, 0, ""), loadError, loadError, loadError }, calls);
         Assert.DoesNotContain("rewardVideoAd show", Host.log);
     }
 }

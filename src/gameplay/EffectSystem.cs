@@ -270,6 +270,7 @@ namespace gameplay {
                 EffectData effectData = null;
                 if (_deletingEffectDatas.ContainsKey(effectID)) {
                     effectData = _deletingEffectDatas[effectID];
+                    _deletingEffectDatas.Remove(effectID);
                     _destroyEffectImmediately(effectData);
                     _playingEffects.RemoveAt(i);
                 } else if (!_effectDatas.ContainsKey(effectID)) {
@@ -287,6 +288,7 @@ namespace gameplay {
                     if (!effectData.loop) {
                         effectData.life -= dt;
                         if (effectData.life <= 0) {
+                            _effectDatas.Remove(effectID);
                             _destroyEffectImmediately(effectData);
                             _playingEffects.RemoveAt(i);
                         }
@@ -294,9 +296,11 @@ namespace gameplay {
                 }
             }
 
-            // Ids marked for deletion that were never playing are dropped here without onDestroy
-            // being called.
-            _deletingEffectDatas.Clear();
+            // Ids marked for deletion that were never playing end here too.
+            foreach (var effectData in new List<EffectData>(_deletingEffectDatas.Values)) {
+                if (_deletingEffectDatas.Remove(effectData.id))
+                    _destroyEffectImmediately(effectData);
+            }
         }
 
         //-----------------------接口-----------------------

@@ -147,12 +147,11 @@ namespace gameplay
 				string modelID = zombie.modelID;
 				zombie.clearEffect ();
 
-                // This returns rather than continues, so the remaining enemies stay alive after
-                // one without a pool.
+                // An enemy whose model has no pool is destroyed instead of pooled.
                 if (!_zombiePoolDictionary.ContainsKey (modelID)) {
                     _zombieList.RemoveAt (i);
                     GameObject.Destroy (zombie.gameObject);
-                    return;
+                    continue;
                 }
 
                 GameObjPool zombiePool = _zombiePoolDictionary[modelID];

@@ -103,20 +103,13 @@ namespace sdk.unionad {
             if (_videos.Count > 0) {
                 _videos[0].ShowRewardVideoAd();
                 _videos.RemoveAt(0);
+            } else {
+                invokeCallback((int)ErrCode.NeedLoadVideo);
             }
-            // invokeCallback passes on only Success, so this NeedLoadVideo code is never
-            // delivered.
-            invokeCallback((int)ErrCode.NeedLoadVideo);
             preload();
         }
 
-        /// <summary>
-        /// Every code other than Success returns early, so the callback receives only successes.
-        /// </summary>
         public void invokeCallback(int errCode, int adErrCode = 0, string adErrMsg = "") {
-            if (errCode != (int)ErrCode.Success) {
-                return;
-            }
             _callback?.Invoke(errCode, adErrCode, adErrMsg);
         }
     }
@@ -129,9 +122,6 @@ namespace sdk.unionad {
             _unionRewardVideo = unionRewardVideo;
         }
 
-        /// <summary>
-        /// This goes through invokeCallback, so a load error never reaches the callback.
-        /// </summary>
         public void OnError(int code, string message) {
             Debug.LogErrorFormat("RewardVideoAdListener error: {0} {1}", code, message);
             _unionRewardVideo.invokeCallback((int)ErrCode.LoadAdError, code, message);
