@@ -14,7 +14,6 @@ namespace UnityEngine.Events
     {
         readonly List<Action<T0>> _listeners = new List<Action<T0>>();
         public void AddListener(Action<T0> call) { _listeners.Add(call); }
-        public void RemoveListener(Action<T0> call) { _listeners.Remove(call); }
         public void Invoke(T0 arg) { foreach (var l in _listeners.ToArray()) l(arg); }
     }
 }
@@ -38,10 +37,7 @@ namespace UnityEngine.UI
         public Sprite sprite;
     }
 
-    public class Button : MonoBehaviour
-    {
-        public bool interactable = true;
-    }
+    public class Button : MonoBehaviour { }
 
     public class ScrollRect : MonoBehaviour
     {
@@ -50,7 +46,6 @@ namespace UnityEngine.UI
         public RectTransform content;
         public RectTransform viewport;
         public bool vertical = true;
-        public bool horizontal;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
     }
 }
