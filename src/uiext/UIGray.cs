@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using unityext;
 
 namespace uiext {
     /// <summary>
@@ -19,11 +20,7 @@ namespace uiext {
                 }
                 _gray = value;
                 foreach (var image in GetComponentsInChildren<Image>(true)) {
-                    var imageGray = image.GetComponent<UIImageGray>();
-                    if (imageGray == null) {
-                        imageGray = image.gameObject.AddComponent<UIImageGray>();
-                    }
-                    imageGray.gray = value;
+                    image.setGray(value);
                 }
                 if (value) {
                     foreach (var text in GetComponentsInChildren<Text>(true)) {
