@@ -27,7 +27,7 @@ static class Program
         zombie.AddComponent<SphereCollider>().isTrigger = true;
         Clip(zombie.AddComponent<Animation>(), "Walk");
         zombie.AddComponent<Zombie>();
-        Resources.Register("Prefabs\\Zombies\\ConeheadZombie", zombie);
+        Resources.Register("Prefabs/Zombies/ConeheadZombie", zombie);
 
         var tank = Host.Prefab("Tank");
         var animation = tank.AddComponent<Animation>();
@@ -39,9 +39,9 @@ static class Program
         var gold = Host.Prefab("Gold");
         gold.AddComponent<RectTransform>();
         gold.AddComponent<DropItem>();
-        Resources.Register("Prefabs\\DropItems\\Gold", gold);
+        Resources.Register("Prefabs/DropItems/Gold", gold);
 
-        Resources.Register("Prefabs\\EnemySkills\\EnemySkillNormal", Host.Prefab("EnemySkillNormal"));
+        Resources.Register("Prefabs/EnemySkills/EnemySkillNormal", Host.Prefab("EnemySkillNormal"));
     }
 
     static void Main()

@@ -64,7 +64,7 @@ namespace Tests
         {
             var manager = StartGame();
             var asset = Host.Prefab("Hello");
-            Resources.Register("Data\\Hello", asset);
+            Resources.Register("Data/Hello", asset);
             var done = new List<string>();
             bool ready = false;
             var context = manager.createContext();

@@ -33,7 +33,7 @@ public class DropHudTapTests
         var gold = Host.Prefab("Gold");
         gold.AddComponent<RectTransform>();
         gold.AddComponent<DropItem>();
-        Resources.Register("Prefabs\\DropItems\\Gold", gold);
+        Resources.Register("Prefabs/DropItems/Gold", gold);
         var mgr = new GameObject("Drops").AddComponent<DropItemMgr>();
         mgr.root = canvas;
         mgr.hudManager = hud;

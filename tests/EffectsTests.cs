@@ -17,7 +17,7 @@ namespace Tests
         {
             Game.Start();
             root = new GameObject("Root").transform;
-            foreach (var p in paths) Resources.Register("Effects\\Prefabs\\" + p, Host.Prefab(p.Split('/')[1]));
+            foreach (var p in paths) Resources.Register("Effects/Prefabs/" + p, Host.Prefab(p.Split('/')[1]));
             EffectSystem.getInstance().destroyAllEffectsImmediately(); // drop what earlier tests left
             return EffectSystem.getInstance();
         }
@@ -44,7 +44,7 @@ namespace Tests
             Assert.Equal(ids.Take(10), shown);
 
             // Cached: no new load, no wait.
-            Resources.Register("Effects\\Prefabs\\T1/Spark", Host.Prefab("Other"));
+            Resources.Register("Effects/Prefabs/T1/Spark", Host.Prefab("Other"));
             var late = Play("T1/Spark", 0);
             late.onPlay = e => shown.Add(e.id);
             Host.Frame(0.1f);
@@ -130,7 +130,7 @@ namespace Tests
             StartGame();
             var d = Play("T5/Missing", 1);
             Host.Run(1);
-            Assert.Contains("[Warning] [EffectSystem]: 加载[Effects\\Prefabs\\T5/Missing]失败！", Host.log);
+            Assert.Contains("[Warning] [EffectSystem]: 加载[Effects/Prefabs/T5/Missing]失败！", Host.log);
             Assert.True(d.effectGo == null && root.childCount == 0);
         }
 
@@ -163,13 +163,13 @@ namespace Tests
         public void ModelEffectAttachesTheHighVariantUnderItsBindPointOnce()
         {
             Host.Reset();
-            Resources.Register("Effects\\T7\\Aura\\High", Host.Prefab("AuraHigh"));
+            Resources.Register("Effects/T7/Aura/High", Host.Prefab("AuraHigh"));
             var prefab = Host.Prefab("Model");
             var bind = new GameObject("Bind");
             bind.transform.SetParent(prefab.transform, false);
             var me = prefab.AddComponent<ModelEffect>();
             typeof(ModelEffect).GetField("effectInfos", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(me, new[] { new EffectInfo { effectPath = "T7\\Aura", bindPoint = bind.transform } });
+                .SetValue(me, new[] { new EffectInfo { effectPath = "T7/Aura", bindPoint = bind.transform } });
 
             var model = GameObject.Instantiate(prefab);
             model.SetActive(false);

@@ -10,7 +10,7 @@ namespace Tests
     {
         static GameObject Model(string path, int layer, params (string, float)[] clips)
         {
-            var p = Host.Prefab(path.Substring(path.LastIndexOfAny(new[] { '/', '\\' }) + 1));
+            var p = Host.Prefab(path.Substring(path.LastIndexOf('/') + 1));
             p.layer = layer;
             var body = new GameObject("Body");
             body.transform.SetParent(p.transform, false);
@@ -22,7 +22,7 @@ namespace Tests
             return p;
         }
 
-        static void ZombieModel(string id) { Model("Prefabs\\Zombies\\" + id, 8, ("Attack", 1f)).AddComponent<Zombie>(); }
+        static void ZombieModel(string id) { Model("Prefabs/Zombies/" + id, 8, ("Attack", 1f)).AddComponent<Zombie>(); }
 
         static void EnemyModel(string path) { Model(path, 9, ("Attack", .5f), ("Flinch", .3f), ("Stand", 2f)).AddComponent<Enemy>(); }
 
@@ -180,13 +180,14 @@ namespace Tests
         [Fact]
         public void EnemySkillSpawnsUnderTheBattleRootOnlyAfterResetRootAndIsPooled()
         {
-            Model("Prefabs\\EnemySkills\\HordeSpit", 10);
+            Model("Prefabs/EnemySkills/HordeSpit", 10);
             Host.Reset();
             var skills = EnemySkillSpawner.getInstance();
             Assert.Null(skills.spawnEnemySkill("HordeSpit", Vector3.zero));
             var battle = new GameObject("Battle");
             battle.transform.SetParent(new GameObject("World").transform);
             skills.resetRoot();
+            Assert.Null(skills.spawnEnemySkill("HordeNoSuchSkill", Vector3.zero));
             skills.debug = true;
             var t = skills.spawnEnemySkill("HordeSpit", new Vector3(1, 2, 3));
             skills.debug = false;
@@ -214,7 +215,7 @@ namespace Tests
             var spawner = new GameObject("Enemies").AddComponent<EnemySpawner>();
             spawner.spawnBoss("HordeNoSuchBoss");
             Assert.StartsWith("Tank", spawner.curEnemy.name);
-            Assert.Contains("[Error] Prefabs\\Zombies\\HordeNoSuchZombie: 僵尸资源不存在！", Host.log);
+            Assert.Contains("[Error] Prefabs/Zombies/HordeNoSuchZombie: 僵尸资源不存在！", Host.log);
             Assert.Contains("[Error] Prefabs/Bosses/HordeNoSuchBoss: 敌人资源不存在！", Host.log);
         }
     }

@@ -9,7 +9,7 @@ namespace gameplay
         public RectTransform root;
         public HudManager hudManager;
 
-        private static readonly string ItemModelDir = "Prefabs\\DropItems\\";
+        private static readonly string ItemModelDir = "Prefabs/DropItems/";
 
         /// <summary>
         /// Static, so pools are shared by every DropItemMgr. Each modelID gets one pool, created

@@ -15,7 +15,7 @@ namespace gameplay {
     [LuaCallCSharp(GenFlag.No)]
     public class EffectSystem : Singleton<EffectSystem> {
         // 效果预制路径前缀
-        private static readonly string EFFECT_PATH_PREFIX = "Effects\\Prefabs\\";
+        private static readonly string EFFECT_PATH_PREFIX = "Effects/Prefabs/";
 
         // 每帧显示的最大特效数
         private static readonly int PLAY_EFFECT_LIMIT_PER_FRAME = 10;

@@ -11,7 +11,7 @@ namespace gameplay
     [LuaCallCSharp(GenFlag.No)]
     public class EnemySkillSpawner : utility.Singleton<EnemySkillSpawner>
     {
-        private static readonly string EnemySkillModelDir = "Prefabs\\EnemySkills\\";
+        private static readonly string EnemySkillModelDir = "Prefabs/EnemySkills/";
 
         private Transform _root;
         public bool debug = false;
@@ -68,6 +68,8 @@ namespace gameplay
             if (!_enemySkillPoolDictionary.ContainsKey(modelID))
             {
                 createEnemySkillPool(modelID);
+                if (!_enemySkillPoolDictionary.ContainsKey(modelID))
+                    return null;
             }
 
             var newEnemySkill = _enemySkillPoolDictionary[modelID].get().transform;

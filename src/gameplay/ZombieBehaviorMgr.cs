@@ -8,7 +8,7 @@ namespace gameplay
 	[XLua.LuaCallCSharp(XLua.GenFlag.No)]
 	public class ZombieBehaviorMgr : MonoBehaviour{
 
-		private static readonly string ZombieModelDir = "Prefabs\\Zombies\\";
+		private static readonly string ZombieModelDir = "Prefabs/Zombies/";
 		private static Dictionary<string, GameObjPool> _zombiePoolDictionary = new Dictionary<string, GameObjPool>();
 
 		private List<Zombie> _zombieList = new List<Zombie>();

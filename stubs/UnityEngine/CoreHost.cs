@@ -137,19 +137,17 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-        static string Key(string path) { return path.Replace('\\', '/'); }
-
         /// <summary>Stand-in only: the host registers the assets that the game loads by path. A
         /// registered prefab stays out of the scene.</summary>
         public static void Register(string path, Object asset)
         {
             if (asset is GameObject go) go.isAsset = true;
-            assets[Key(path)] = asset;
+            assets[path] = asset;
         }
 
         public static Object Load(string path)
         {
-            return assets.TryGetValue(Key(path), out var a) ? a : null;
+            return assets.TryGetValue(path, out var a) ? a : null;
         }
 
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }

@@ -59,7 +59,7 @@ namespace gameplay.modeleffect {
 			for (int i = 0; i < infoNum; i++) {
 				EffectInfo info = effectInfos [i];
 
-				string effectPath = "Effects\\" + info.effectPath + (level == 2 ? "\\High" : "\\Low");
+				string effectPath = "Effects/" + info.effectPath + (level == 2 ? "/High" : "/Low");
 				if (_effectsLoaded.ContainsKey (effectPath)) {
 					continue;
 				}
