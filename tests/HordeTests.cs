@@ -135,6 +135,10 @@ namespace Tests
             Assert.Equal(new[] { "centre" }, calls);
             Host.Frame(0.4f);
             Assert.Equal(new[] { "centre", "end" }, calls);
+            // A second play moves the centre event to its own timeProp.
+            z.playAnimation("Attack", null, () => calls.Add("centre 2"), 0.2f);
+            Host.Frame(0.3f);
+            Assert.Equal("centre 2", calls[2]);
 
             var skin = z.GetComponentInChildren<SkinnedMeshRenderer>();
             var own = skin.sharedMaterial;

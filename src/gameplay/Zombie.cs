@@ -272,6 +272,7 @@ namespace gameplay {
 				animClip.AddEvent (animEventEnd);
 			} else {
 				animEvents [0].time = animClip.length * timeProp;
+				animClip.events = animEvents;
 			}
 		}
 

@@ -17,9 +17,18 @@ namespace UnityEngine
         public float length;
         readonly List<AnimationEvent> _events = new List<AnimationEvent>();
 
-        // The clip's own event objects, so changing one changes the clip.
-        public AnimationEvent[] events { get { return _events.ToArray(); } }
-        public void AddEvent(AnimationEvent evt) { _events.Add(evt); }
+        // Copies of the clip's events: a change reaches the clip only when the array is set back.
+        public AnimationEvent[] events
+        {
+            get { return _events.Select(Copy).ToArray(); }
+            set { _events.Clear(); _events.AddRange(value.Select(Copy)); }
+        }
+        public void AddEvent(AnimationEvent evt) { _events.Add(Copy(evt)); }
+
+        static AnimationEvent Copy(AnimationEvent e)
+        {
+            return new AnimationEvent { functionName = e.functionName, time = e.time, intParameter = e.intParameter };
+        }
     }
 
     // Plays one clip at a time, without looping; the frame loop advances it after the scripts'
