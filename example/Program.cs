@@ -47,6 +47,7 @@ static class Program
     static void Main()
     {
         RegisterPrefabs();
+        Application.platform = RuntimePlatform.Android; // the device the game ships for
         new GameObject("GameMain").AddComponent<GameMain>();
         var world = new GameObject("World");
         Child(world.transform, "Battle");

@@ -7,10 +7,11 @@ using Xunit;
 public class SdkTests
 {
     [Fact]
-    public void Init_makes_android_bridges_that_call_java_by_name()
+    public void Init_makes_the_platforms_bridges_and_android_ones_call_java_by_name()
     {
         Host.Reset();
         var mgr = new SDKManager();
+        Application.platform = RuntimePlatform.Android;
         mgr.init();
         mgr.Wechat.sendWebPage(1, "http://p", "http://t", "title", "desc");
         mgr.OpenInstall.reportRegister();
@@ -23,6 +24,15 @@ public class SdkTests
             main + ".reportRegister()",
             main + ".getChannelExtraInfoByKey(k)",
         }, Host.log);
+        // Off Android no Java class is made: the iOS and standalone bridges answer.
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        mgr.init();
+        Assert.Equal("iOS", mgr.WallE.getChannelId());
+        Application.platform = RuntimePlatform.LinuxPlayer;
+        mgr.init();
+        mgr.Wechat.sendWebPage(1, "http://p", "http://t", "title", "desc");
+        Assert.Equal("0", mgr.WallE.getChannelId());
+        Assert.Equal(6, Host.log.Count);
     }
 
     [Fact]

@@ -22,7 +22,8 @@ namespace sdk {
         public UnionManager UnionMgr { get { return _unionMgr; } }
 
         /// <summary>
-        /// The Android bridges are always used here, whatever the platform.
+        /// Each bridge is the one for the platform the game runs on: Android, iOS, or the standalone
+        /// one elsewhere, the editor included.
         /// </summary>
         public void init() {
             locateWechat();
@@ -32,15 +33,33 @@ namespace sdk {
         }
 
         private void locateWechat() {
-            _wechat = new WechatAndroid("com.dorvinor.monsterwinner.wechat.WXMain");
+            if (Application.platform == RuntimePlatform.Android) {
+                _wechat = new WechatAndroid("com.dorvinor.monsterwinner.wechat.WXMain");
+            } else if (Application.platform == RuntimePlatform.IPhonePlayer) {
+                _wechat = new WechatiOS();
+            } else {
+                _wechat = new WechatStandalone();
+            }
         }
 
         private void locateOpeninstall() {
-            _openinstall = new OpenInstallAndroid("com.dorvinor.monsterwinner.GameMainActivity");
+            if (Application.platform == RuntimePlatform.Android) {
+                _openinstall = new OpenInstallAndroid("com.dorvinor.monsterwinner.GameMainActivity");
+            } else if (Application.platform == RuntimePlatform.IPhonePlayer) {
+                _openinstall = new OpenInstalliOS();
+            } else {
+                _openinstall = new OpenInstallStandalone();
+            }
         }
 
         private void locateWallE() {
-            _walle = new WallEAndroid("com.dorvinor.monsterwinner.GameMainActivity");
+            if (Application.platform == RuntimePlatform.Android) {
+                _walle = new WallEAndroid("com.dorvinor.monsterwinner.GameMainActivity");
+            } else if (Application.platform == RuntimePlatform.IPhonePlayer) {
+                _walle = new WallEiOS();
+            } else {
+                _walle = new WallEStandalone();
+            }
         }
 
         private void locateUnionManager() {

@@ -1,5 +1,5 @@
-// Stand-in for Unity's player loop, Time, Debug, Resources, LayerMask, yield instructions and attributes
-// (Unity can't be had here): written from the callers in src/. Host is the stand-in's own entry for the host program.
+// Stand-in for Unity's player loop, Time, Application.platform, Debug, Resources, LayerMask, yield instructions
+// and attributes (Unity can't be had here): written from the callers in src/. Host is the stand-in's own entry for the host program.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -116,6 +116,14 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
+    }
+
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+
+    public static class Application
+    {
+        /// <summary>Stand-in only: the host sets the device it plays; by default this machine.</summary>
+        public static RuntimePlatform platform { get; set; }
     }
 
     public static class Debug
