@@ -102,6 +102,7 @@ namespace net {
             } else {
                 onResponse?.Invoke((int)ErrCode.Success, (int)req.responseCode, req.downloadHandler.text);
             }
+            req.Dispose();
         }
 
         /// <summary>
@@ -120,6 +121,7 @@ namespace net {
             } else {
                 onResponse?.Invoke((int)ErrCode.Success, (int)req.responseCode, req.downloadHandler.text);
             }
+            req.Dispose();
         }
 
         /// <summary>
@@ -139,6 +141,7 @@ namespace net {
             } else {
                 onResponse?.Invoke((int)ErrCode.Success, (int)req.responseCode, req.downloadHandler.text);
             }
+            req.Dispose();
         }
     }
 }

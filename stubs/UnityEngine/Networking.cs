@@ -55,7 +55,7 @@ namespace UnityEngine.Networking
     }
 
     /// <summary>One HTTP request, sent by .NET's HttpClient on a worker thread.</summary>
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
@@ -69,6 +69,7 @@ namespace UnityEngine.Networking
         long _code;
         string _error;
         bool _networkError;
+        HttpRequestMessage _msg;
 
         UnityWebRequest(string method, string url, byte[] body, string contentType)
         {
@@ -119,7 +120,7 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            var msg = new HttpRequestMessage(new HttpMethod(_method), _url);
+            var msg = _msg = new HttpRequestMessage(new HttpMethod(_method), _url);
             if (_body != null) msg.Content = new ByteArrayContent(_body);
             foreach (var h in _headers)
             {
@@ -160,6 +161,9 @@ namespace UnityEngine.Networking
                 }
             }
         }
+
+        /// <summary>Releases the message that was sent, with its body.</summary>
+        public void Dispose() { _msg?.Dispose(); }
 
         void Fail(string error)
         {
