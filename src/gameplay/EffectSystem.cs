@@ -206,14 +206,17 @@ namespace gameplay {
             // Caps the work at ten per frame; for example 25 ready ids are shown over three frames
             // as 10, 10 and 5, with the rest kept in order.
             int n = Mathf.Min(PLAY_EFFECT_LIMIT_PER_FRAME, _readys.Count);
+            // The n ids looked at leave _readys first, skipped ones included, so a skipped id is
+            // not tried again and an onPlay that destroys another id does not shift this batch.
+            var batch = _readys.GetRange(0, n);
+            _readys.RemoveRange(0, n);
             for (int i = 0; i < n; ++i) {
-                var effectID = _readys[i];
+                var effectID = batch[i];
                 if (_effectDatas.ContainsKey(effectID)) {
                     var effectData = _effectDatas[effectID];
                     var rootTransform = effectData.root;
-                    // An effect whose root is gone or inactive is dropped from _readys by the
-                    // RemoveRange below without ever playing; it stays in _effectDatas until it is
-                    // destroyed by id.
+                    // An effect whose root is gone or inactive is dropped from _readys without
+                    // ever playing; it stays in _effectDatas until it is destroyed by id.
                     if (rootTransform == null || !rootTransform.gameObject.activeSelf)
                         continue;
                     var effectPath = effectData.effectPath;
@@ -236,10 +239,6 @@ namespace gameplay {
                     effectData.onPlay?.Invoke(effectData);
                 }
             }
-
-            // Removes exactly the n entries looked at, skipped ones included, so a skipped id is
-            // not tried again.
-            _readys.RemoveRange(0, n);
         }
 
         // 立即移除特效
