@@ -146,6 +146,7 @@ namespace sdk.unionad {
 
     internal class RewardAdInteractionListener : IRewardAdInteractionListener {
         private UnionRewardVideo _unionRewardVideo;
+        private bool _rewardVerify;
 
         public RewardAdInteractionListener(UnionRewardVideo unionRewardVideo) {
             _unionRewardVideo = unionRewardVideo;
@@ -160,10 +161,10 @@ namespace sdk.unionad {
         }
 
         /// <summary>
-        /// Closing the ad is reported as success whether or not the reward was verified.
+        /// Closing the ad is reported as success once the reward was verified, else as PlayAdError.
         /// </summary>
         public void OnAdClose() {
-            _unionRewardVideo.invokeCallback((int)ErrCode.Success);
+            _unionRewardVideo.invokeCallback(_rewardVerify ? (int)ErrCode.Success : (int)ErrCode.PlayAdError);
             Debug.Log("rewardVideoAd close");
         }
 
@@ -177,6 +178,7 @@ namespace sdk.unionad {
         }
 
         public void OnRewardVerify(bool rewardVerify, int rewardAmount, string rewardName) {
+            _rewardVerify = rewardVerify;
             Debug.Log("verify:" + rewardVerify + " amount:" + rewardAmount + " name:" + rewardName);
         }
     }
