@@ -41,12 +41,12 @@ namespace XLua.CSObjectWrap
             try {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                 // Exactly one user argument, a string or nil; nil reaches the constructor as a
-                // null channel code.
+                // null class name.
                 if(LuaAPI.lua_gettop(L) == 2 && (LuaAPI.lua_isnil(L, 2) || LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TSTRING))
                 {
-                    string _channelCode = LuaAPI.lua_tostring(L, 2);
+                    string _fullyQualifiedClass = LuaAPI.lua_tostring(L, 2);
                     
-                    sdk.openinstall.OpenInstallAndroid gen_ret = new sdk.openinstall.OpenInstallAndroid(_channelCode);
+                    sdk.openinstall.OpenInstallAndroid gen_ret = new sdk.openinstall.OpenInstallAndroid(_fullyQualifiedClass);
                     translator.Push(L, gen_ret);
                     
                     return 1;

@@ -40,7 +40,7 @@ namespace XLua.CSObjectWrap
             
             try {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-                // Unlike the Android helper, no channel code is accepted here; any argument fails
+                // Unlike the Android helper, no class name is accepted here; any argument fails
                 // the count check.
                 if(LuaAPI.lua_gettop(L) == 1)
                 {

@@ -41,7 +41,7 @@ namespace XLua.CSObjectWrap
             try {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                 // Only the class table is on the stack for a valid call; unlike the Android
-                // helper, no channel code is accepted.
+                // helper, no class name is accepted.
                 if(LuaAPI.lua_gettop(L) == 1)
                 {
                     sdk.openinstall.OpenInstalliOS gen_ret = new sdk.openinstall.OpenInstalliOS();

@@ -65,27 +65,27 @@ namespace XLua.CSObjectWrap
                 
                 {
                     // The longer overload is tried first: ad code (string or nil) plus a numeric
-                    // orientation.
+                    // cache count.
                     if(LuaAPI.lua_gettop(L) == 3 && (LuaAPI.lua_isnil(L, 2) || LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TSTRING) && LuaTypes.LUA_TNUMBER == LuaAPI.lua_type(L, 3))
                     {
-                        string _adCode = LuaAPI.lua_tostring(L, 2);
+                        string _code = LuaAPI.lua_tostring(L, 2);
                         // xlua_tointeger converts the Lua number to an int, so a fractional value
                         // does not reach the call unchanged.
-                        int _orientation = LuaAPI.xlua_tointeger(L, 3);
+                        int _cacheCount = LuaAPI.xlua_tointeger(L, 3);
                         
-                        gen_to_be_invoked.initRewardVideo( _adCode, _orientation );
+                        gen_to_be_invoked.initRewardVideo( _code, _cacheCount );
                         
                         return 0;
                     }
                 }
                 {
-                    // When the orientation is omitted it is filled in as 3, so
+                    // When the cache count is omitted it is filled in as 3, so
                     // initRewardVideo(code) behaves like initRewardVideo(code, 3).
                     if(LuaAPI.lua_gettop(L) == 2 && (LuaAPI.lua_isnil(L, 2) || LuaAPI.lua_type(L, 2) == LuaTypes.LUA_TSTRING))
                     {
-                        string _adCode = LuaAPI.lua_tostring(L, 2);
+                        string _code = LuaAPI.lua_tostring(L, 2);
                         
-                        gen_to_be_invoked.initRewardVideo( _adCode, 3 );
+                        gen_to_be_invoked.initRewardVideo( _code, 3 );
                         
                         return 0;
                     }
@@ -94,7 +94,7 @@ namespace XLua.CSObjectWrap
                 return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
             // Reached for any other arity, or when slot 3 is not a number, for example a string
-            // orientation.
+            // cache count.
             return LuaAPI.luaL_error(L, "invalid arguments to sdk.unionad.UnionManager.initRewardVideo!");
         }
         

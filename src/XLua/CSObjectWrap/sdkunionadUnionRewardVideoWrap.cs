@@ -45,14 +45,14 @@ namespace XLua.CSObjectWrap
             try {
                 ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
                 // Four stack slots means three user arguments: an AdNative, an ad code that may be
-                // nil, and a numeric orientation, with no defaults.
+                // nil, and a numeric cache count, with no defaults.
                 if(LuaAPI.lua_gettop(L) == 4 && translator.Assignable<ByteDance.Union.AdNative>(L, 2) && (LuaAPI.lua_isnil(L, 3) || LuaAPI.lua_type(L, 3) == LuaTypes.LUA_TSTRING) && LuaTypes.LUA_TNUMBER == LuaAPI.lua_type(L, 4))
                 {
                     ByteDance.Union.AdNative _adNative = (ByteDance.Union.AdNative)translator.GetObject(L, 2, typeof(ByteDance.Union.AdNative));
-                    string _adCode = LuaAPI.lua_tostring(L, 3);
-                    int _orientation = LuaAPI.xlua_tointeger(L, 4);
+                    string _code = LuaAPI.lua_tostring(L, 3);
+                    int _cacheCount = LuaAPI.xlua_tointeger(L, 4);
                     
-                    sdk.unionad.UnionRewardVideo gen_ret = new sdk.unionad.UnionRewardVideo(_adNative, _adCode, _orientation);
+                    sdk.unionad.UnionRewardVideo gen_ret = new sdk.unionad.UnionRewardVideo(_adNative, _code, _cacheCount);
                     translator.Push(L, gen_ret);
                     
                     return 1;
@@ -75,14 +75,14 @@ namespace XLua.CSObjectWrap
                 sdk.unionad.UnionRewardVideo gen_to_be_invoked = (sdk.unionad.UnionRewardVideo)translator.FastGetCSObj(L, 1);
             
                 // setExtra reads slots 2 to 5 with no type or count checks: missing strings come
-                // through as null, and a missing index is converted by xlua_tointeger without any
+                // through as null, and a missing amount is converted by xlua_tointeger without any
                 // check.
-                string _userid = LuaAPI.lua_tostring(L, 2);
-                int _index = LuaAPI.xlua_tointeger(L, 3);
-                string _rname = LuaAPI.lua_tostring(L, 4);
-                string _rdesc = LuaAPI.lua_tostring(L, 5);
+                string _rewardName = LuaAPI.lua_tostring(L, 2);
+                int _rewardAmount = LuaAPI.xlua_tointeger(L, 3);
+                string _userId = LuaAPI.lua_tostring(L, 4);
+                string _extra = LuaAPI.lua_tostring(L, 5);
                 
-                gen_to_be_invoked.setExtra( _userid, _index, _rname, _rdesc );
+                gen_to_be_invoked.setExtra( _rewardName, _rewardAmount, _userId, _extra );
             
             
             } catch(Exception gen_e) {
@@ -168,9 +168,9 @@ namespace XLua.CSObjectWrap
                 sdk.unionad.UnionRewardVideo gen_to_be_invoked = (sdk.unionad.UnionRewardVideo)translator.FastGetCSObj(L, 1);
                 // The Lua function in slot 2 is adapted into an onRewardVideoResult delegate;
                 // there is no count check, so omitting it passes whatever GetDelegate yields.
-                sdk.unionad.onRewardVideoResult onResultCallback = translator.GetDelegate<sdk.unionad.onRewardVideoResult>(L, 2);
+                sdk.unionad.onRewardVideoResult _callback = translator.GetDelegate<sdk.unionad.onRewardVideoResult>(L, 2);
                 
-                gen_to_be_invoked.play( onResultCallback );
+                gen_to_be_invoked.play( _callback );
                 
                 
                 
@@ -192,13 +192,13 @@ namespace XLua.CSObjectWrap
                     // The overloads are tried from most to fewest arguments; the first match wins.
                     if(LuaAPI.lua_gettop(L) == 4 && LuaTypes.LUA_TNUMBER == LuaAPI.lua_type(L, 2) && LuaTypes.LUA_TNUMBER == LuaAPI.lua_type(L, 3) && (LuaAPI.lua_isnil(L, 4) || LuaAPI.lua_type(L, 4) == LuaTypes.LUA_TSTRING))
                     {
-                        int _what = LuaAPI.xlua_tointeger(L, 2);
-                        int _arg1 = LuaAPI.xlua_tointeger(L, 3);
-                        // A nil fourth argument is accepted and passes a null arg2; this differs
+                        int _errCode = LuaAPI.xlua_tointeger(L, 2);
+                        int _adErrCode = LuaAPI.xlua_tointeger(L, 3);
+                        // A nil fourth argument is accepted and passes a null adErrMsg; this differs
                         // from omitting it, which passes "".
-                        string _arg2 = LuaAPI.lua_tostring(L, 4);
+                        string _adErrMsg = LuaAPI.lua_tostring(L, 4);
                         
-                        gen_to_be_invoked.invokeCallback( _what, _arg1, _arg2 );
+                        gen_to_be_invoked.invokeCallback( _errCode, _adErrCode, _adErrMsg );
                         
                         return 0;
                     }
@@ -206,11 +206,11 @@ namespace XLua.CSObjectWrap
                 {
                     if(LuaAPI.lua_gettop(L) == 3 && LuaTypes.LUA_TNUMBER == LuaAPI.lua_type(L, 2) && LuaTypes.LUA_TNUMBER == LuaAPI.lua_type(L, 3))
                     {
-                        int _what = LuaAPI.xlua_tointeger(L, 2);
-                        int _arg1 = LuaAPI.xlua_tointeger(L, 3);
+                        int _errCode = LuaAPI.xlua_tointeger(L, 2);
+                        int _adErrCode = LuaAPI.xlua_tointeger(L, 3);
                         
-                        // When arg2 is omitted, an empty string is passed, not null.
-                        gen_to_be_invoked.invokeCallback( _what, _arg1, "" );
+                        // When adErrMsg is omitted, an empty string is passed, not null.
+                        gen_to_be_invoked.invokeCallback( _errCode, _adErrCode, "" );
                         
                         return 0;
                     }
@@ -218,11 +218,11 @@ namespace XLua.CSObjectWrap
                 {
                     if(LuaAPI.lua_gettop(L) == 2 && LuaTypes.LUA_TNUMBER == LuaAPI.lua_type(L, 2))
                     {
-                        int _what = LuaAPI.xlua_tointeger(L, 2);
+                        int _errCode = LuaAPI.xlua_tointeger(L, 2);
                         
-                        // With only the event code, arg1 defaults to 0 and arg2 to "", so
+                        // With only the error code, adErrCode defaults to 0 and adErrMsg to "", so
                         // invokeCallback(5) runs as invokeCallback(5, 0, "").
-                        gen_to_be_invoked.invokeCallback( _what, 0, "" );
+                        gen_to_be_invoked.invokeCallback( _errCode, 0, "" );
                         
                         return 0;
                     }
@@ -230,7 +230,7 @@ namespace XLua.CSObjectWrap
             } catch(Exception gen_e) {
                 return LuaAPI.luaL_error(L, "c# exception:" + gen_e);
             }
-            // Reached when the event code is missing or any numeric slot holds a non-number.
+            // Reached when the error code is missing or any numeric slot holds a non-number.
             return LuaAPI.luaL_error(L, "invalid arguments to sdk.unionad.UnionRewardVideo.invokeCallback!");
         }
         
