@@ -154,7 +154,7 @@ namespace gameplay
                     item.anchoredPosition3D = startPos;
                     // Units per second, so the item reaches dpos exactly at dropTime. For example,
                     // 100 units over 0.5 s gives 200/s.
-                    dropItem.dropSpeed = (dpos - startPos) / (float)dropTime;
+                    dropItem.dropSpeed = (dpos - startPos) / dropTime;
                 } else {
                     item.anchoredPosition3D = dpos;
                 }

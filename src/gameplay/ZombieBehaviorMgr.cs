@@ -38,8 +38,7 @@ namespace gameplay
 				Vector3 speed = zombie.speed;
 				float acc = zombie.accelerate;
 
-				Transform zombieTrans;
-				zombieTrans = zombie.transform;
+				Transform zombieTrans = zombie.transform;
 
 				Vector3 deltaVec = Vector3.zero;
 				// A speedValue of exactly zero freezes the enemy even if speedAdded is nonzero.
@@ -285,8 +284,7 @@ namespace gameplay
 		/// zeros returns null, which callers treat as matching every enemy.
 		/// </summary>
 		public static SingleZombieFilter SingleZombieFilterByAttr(int type = 0, int eleType = 0, int shadow = 0, int forSkill = 2){
-			var actType = 0;
-			actType = type * 1000 + eleType * 100 + shadow * 10 + forSkill;
+			var actType = type * 1000 + eleType * 100 + shadow * 10 + forSkill;
 			
 			if (actType == 0) {
 				return null;

@@ -1,9 +1,8 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 namespace unityext{
-	using uHex = System.Globalization.NumberStyles;
-
 	[XLua.LuaCallCSharp(XLua.GenFlag.No)]
 	public static class ColorExts{
 		public static string toHEX(this Color color){
@@ -21,20 +20,15 @@ namespace unityext{
 			// An empty string throws at Substring.
 			hex = hex.Substring(0, 1)=="#" ? hex.Substring(1):hex;
 			int len = hex.Length;
-			byte br = len >= 2 ? Byte.Parse(hex.Substring(0,2), uHex.HexNumber): (byte)0;
-			byte bg = len >= 4 ? Byte.Parse(hex.Substring(2,2), uHex.HexNumber) : (byte)0;
-			byte bb = len >= 6 ? Byte.Parse(hex.Substring(4,2), uHex.HexNumber) : (byte)0;
-			byte ba = len < 8 ? (byte)255 : Byte.Parse(hex.Substring(6,2), uHex.HexNumber);
+			byte br = len >= 2 ? Byte.Parse(hex.Substring(0,2), NumberStyles.HexNumber): (byte)0;
+			byte bg = len >= 4 ? Byte.Parse(hex.Substring(2,2), NumberStyles.HexNumber) : (byte)0;
+			byte bb = len >= 6 ? Byte.Parse(hex.Substring(4,2), NumberStyles.HexNumber) : (byte)0;
+			byte ba = len < 8 ? (byte)255 : Byte.Parse(hex.Substring(6,2), NumberStyles.HexNumber);
 
-			float r = br / 255.0f;
-			float g = bg / 255.0f;
-			float b = bb / 255.0f;
-			float a = ba / 255.0f;
-
-			color.r = r;
-			color.g = g;
-			color.b = b;
-			color.a = a;
+			color.r = br / 255.0f;
+			color.g = bg / 255.0f;
+			color.b = bb / 255.0f;
+			color.a = ba / 255.0f;
 
 			return color;
 		}
@@ -46,11 +40,8 @@ namespace unityext{
 		}
 		
 		public static Color ColorFromHEX(string hex){
-			Color c = Color.white;
 			// The start value is irrelevant because fromHEX overwrites all four channels.
-			c = fromHEX(c, hex);
-
-			return c;
+			return fromHEX(Color.white, hex);
 		}
 	}
 }
