@@ -112,9 +112,9 @@ namespace gameplay
             }
 
             var modelID = _enemySkillModelIDs[enemySkillTrans];
-            var wpPool = _enemySkillPoolDictionary[modelID];
+            var skillPool = _enemySkillPoolDictionary[modelID];
             _enemySkillModelIDs.Remove(enemySkillTrans);
-            wpPool.put(enemySkillTrans.gameObject);
+            skillPool.put(enemySkillTrans.gameObject);
         }
     }
 

@@ -284,13 +284,13 @@ namespace gameplay
 		/// zeros returns null, which callers treat as matching every enemy.
 		/// </summary>
 		public static SingleZombieFilter SingleZombieFilterByAttr(int type = 0, int eleType = 0, int shadow = 0, int forSkill = 2){
-			var actType = type * 1000 + eleType * 100 + shadow * 10 + forSkill;
+			var cacheKey = type * 1000 + eleType * 100 + shadow * 10 + forSkill;
 			
-			if (actType == 0) {
+			if (cacheKey == 0) {
 				return null;
 			}
-			if (_singleZombieFilterByAttrCache.ContainsKey (actType)) {
-				return _singleZombieFilterByAttrCache [actType];
+			if (_singleZombieFilterByAttrCache.ContainsKey (cacheKey)) {
+				return _singleZombieFilterByAttrCache [cacheKey];
 			}
 
 			SingleZombieFilter singleZombieFilter = (zombie) => {
@@ -316,7 +316,7 @@ namespace gameplay
 
 				return true;
 			};
-			_singleZombieFilterByAttrCache [actType] = singleZombieFilter;
+			_singleZombieFilterByAttrCache [cacheKey] = singleZombieFilter;
 			return singleZombieFilter;
 		}
 

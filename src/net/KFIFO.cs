@@ -8,8 +8,8 @@ namespace net {
     public class KFIFO<T> {
         public KFIFO(uint length) {
             // For example 100 becomes 128 and 128 stays 128.
-            _l = isPowerOf2(length) ? length : nextPower2(length);
-            _q = new T[_l];
+            _size = isPowerOf2(length) ? length : nextPower2(length);
+            _queue = new T[_size];
         }
 
         /// <summary>
@@ -17,12 +17,12 @@ namespace net {
         /// and 120 used, only 8 go in.
         /// </summary>
         public uint put(T[] buffer, uint len) {
-            len = Math.Min(len, _l - _in + _out);
+            len = Math.Min(len, _size - _in + _out);
 
             // The first copy runs to the end of the array and the second wraps to the start.
-            uint l = Math.Min(len, _l - (_in & (_l - 1)));
-            Array.Copy(buffer, 0, _q, _in & (_l - 1), l);
-            Array.Copy(buffer, l, _q, 0, len - l);
+            uint l = Math.Min(len, _size - (_in & (_size - 1)));
+            Array.Copy(buffer, 0, _queue, _in & (_size - 1), l);
+            Array.Copy(buffer, l, _queue, 0, len - l);
 
             // _in and _out grow without bound; unsigned wraparound keeps _in - _out correct.
             _in += len;
@@ -33,9 +33,9 @@ namespace net {
         public uint get(T[] buffer, uint len, uint idx = 0) {
             len = Math.Min(len, _in - _out);
 
-            uint l = Math.Min(len, _l - (_out & (_l - 1)));
-            Array.Copy(_q, _out & (_l - 1), buffer, idx, l);
-            Array.Copy(_q, 0, buffer, idx + l, len - l);
+            uint l = Math.Min(len, _size - (_out & (_size - 1)));
+            Array.Copy(_queue, _out & (_size - 1), buffer, idx, l);
+            Array.Copy(_queue, 0, buffer, idx + l, len - l);
 
             _out += len;
             
@@ -80,8 +80,8 @@ namespace net {
             return x;
         }
 
-        private uint _l;
-        private T[] _q;
+        private uint _size;
+        private T[] _queue;
         private uint _in;
         private uint _out;
     }

@@ -33,9 +33,9 @@ namespace pool {
             }
             var pool = _pools[shaderName];
             if (pool.Count > 0) {
-                var tmp = pool[0];
+                var material = pool[0];
                 pool.RemoveAt(0);
-                return tmp;
+                return material;
             }
             return new Material(Shader.Find(shaderName));
         }

@@ -21,8 +21,8 @@ namespace unityext
 				// then receives the lookup result.
 				MatchCollection matches = Regex.Matches(s, @"\{\d+:[lL]\}");
 				foreach (Match match in matches) {
-					string text_0 = match.Value;
-					int idx = int.Parse (text_0.Substring (1, text_0.Length - 4));
+					string placeholder = match.Value;
+					int idx = int.Parse (placeholder.Substring (1, placeholder.Length - 4));
 					if (idx >= 0 && idx < pLen) {
 						// The caller's argument array is overwritten in place.
 						pArray[idx] = gameTextMgr.get (pArray [idx].ToString ());

@@ -13,7 +13,7 @@ namespace xluaext
     public delegate void LuaClassActionGo(LuaTable t, GameObject go);
 
     [CSharpCallLua]
-    public delegate void LuaClassActionF(LuaTable t,float go);
+    public delegate void LuaClassActionF(LuaTable t,float deltaTime);
 
     [CSharpCallLua]
     public delegate void ActionF(float f);
