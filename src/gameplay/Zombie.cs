@@ -10,14 +10,14 @@ namespace gameplay {
 		public uint id { get { return _id; } }
 
 		/// <summary>
-		/// Shared counter across all enemies; each resetState takes the next value, so a reused
+		/// Shared counter across all zombies; each resetState takes the next value, so a reused
 		/// object gets a fresh id per life.
 		/// </summary>
 		static uint CurID = 0;
 		private uint _id = 0;
 
 		/// <summary>
-		/// Keyed by effect path, so each enemy holds at most one live effect per path; the value is
+		/// Keyed by effect path, so each zombie holds at most one live effect per path; the value is
 		/// the effect system's id used to destroy it.
 		/// </summary>
 		Dictionary<string, uint> _effects = new Dictionary<string, uint>();
@@ -54,7 +54,7 @@ namespace gameplay {
 		public int shield = 0;
 
 		/// <summary>
-		/// forSkillID above zero marks an enemy that exists for a skill: it ignores EnemySkill hits
+		/// forSkillID above zero marks a zombie that exists for a skill: it ignores EnemySkill hits
 		/// and gets a wider exit margin behind the battlefield.
 		/// </summary>
 		public bool isForSkill { get { return forSkillID > 0; } }
@@ -111,7 +111,7 @@ namespace gameplay {
 			set{ 
 				_targetPos = value;
 				// Direction is taken from the current position, so set position before assigning
-				// targetPos; if the two coincide the direction comes out zero and the enemy stands
+				// targetPos; if the two coincide the direction comes out zero and the zombie stands
 				// still.
 				_speedDir = Vector3.Normalize(targetPos - transform.position);
 				_refreshSpeed ();
@@ -179,7 +179,7 @@ namespace gameplay {
 			
 
 		/// <summary>
-		/// Touching the Enemy layer queues this enemy as dead and clears isLife, so later triggers
+		/// Touching the Enemy layer queues this zombie as dead and clears isLife, so later triggers
 		/// in the same life are ignored.
 		/// </summary>
 		void OnTriggerEnter(Collider collider){
@@ -278,7 +278,7 @@ namespace gameplay {
 
 		// 黑色状态
 		public void blackStyle(){
-			// One black material is built lazily and shared by every enemy.
+			// One black material is built lazily and shared by every zombie.
 			if (_blackMaterial == null) {
 				_blackMaterial = new Material (Shader.Find ("RALDERO/ColorShadowZombie"));
 				_blackMaterial.SetFloat ("_FresnelIntensity", 0.2f);

@@ -31,7 +31,7 @@ namespace gameplay
 		}
 
 		private void _zombiesMove(float dt){
-			// Iterates backward; enemies found outside are only queued, not removed here.
+			// Iterates backward; zombies found outside are only queued, not removed here.
 			for (var i = _zombieList.Count - 1; i >= 0; i--) {
 				Zombie zombie = _zombieList [i];
 
@@ -41,7 +41,7 @@ namespace gameplay
 				Transform zombieTrans = zombie.transform;
 
 				Vector3 deltaVec = Vector3.zero;
-				// A speedValue of exactly zero freezes the enemy even if speedAdded is nonzero.
+				// A speedValue of exactly zero freezes the zombie even if speedAdded is nonzero.
 				// Acceleration scales speed: acc 0.5 moves at 1.5 times speed.
 				if (zombie.speedValue != 0) {
 					deltaVec = speed * (1 + acc) * dt;
@@ -49,9 +49,9 @@ namespace gameplay
 				zombieTrans.position += deltaVec;
 
 				float zPos = zombieTrans.position.z;
-				// Enemies may run 30 units past the battlefield; behind it the margin is 50, or
-				// 200 for skill enemies. Each frame outside queues them again until they are
-				// removed.
+				// Zombies may run 30 units past the battlefield; behind it the margin is 50, or
+				// 200 for skill zombies. DeadZombieQueue takes each one once per life, however many
+				// frames it stays outside.
 				int extra = zombie.isForSkill ? 200 : 50;
 				if( zPos > (_battleFieldZ + 30f) || zPos < (_battleFieldZ - extra) ){
 					zombie.isOutside = true;
@@ -116,7 +116,7 @@ namespace gameplay
 			zombie.clearEffect ();
             string modelID = zombie.modelID;
 
-            // An enemy whose model has no pool is destroyed instead of pooled.
+            // A zombie whose model has no pool is destroyed instead of pooled.
             if (!_zombiePoolDictionary.ContainsKey (modelID)) {
                 _zombieList.Remove(zombie);
                 GameObject.Destroy (zombie.gameObject);
@@ -146,7 +146,7 @@ namespace gameplay
 				string modelID = zombie.modelID;
 				zombie.clearEffect ();
 
-                // An enemy whose model has no pool is destroyed instead of pooled.
+                // A zombie whose model has no pool is destroyed instead of pooled.
                 if (!_zombiePoolDictionary.ContainsKey (modelID)) {
                     _zombieList.RemoveAt (i);
                     GameObject.Destroy (zombie.gameObject);
@@ -281,7 +281,7 @@ namespace gameplay
 		/// <summary>
 		/// Criteria are packed into one cache key, e.g. type 3, eleType 2, shadow 1, forSkill 2
 		/// gives 3212. Zero means "any"; for shadow and forSkill 1 means yes and 2 means no. All
-		/// zeros returns null, which callers treat as matching every enemy.
+		/// zeros returns null, which callers treat as matching every zombie.
 		/// </summary>
 		public static SingleZombieFilter SingleZombieFilterByAttr(int type = 0, int eleType = 0, int shadow = 0, int forSkill = 2){
 			var cacheKey = type * 1000 + eleType * 100 + shadow * 10 + forSkill;
