@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 7-9: drop items, HUD floating words, tap input. DropItemMgr/HudManager pools are static.
+// Drop items, HUD floating words, tap input. DropItemMgr/HudManager pools are static.
 public class DropHudTapTests
 {
     static void Until(Func<bool> done) { for (int i = 0; i < 300 && !done(); i++) Host.Frame(1 / 30f); }

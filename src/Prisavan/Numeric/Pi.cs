@@ -11,7 +11,7 @@ namespace Prisavan.Numeric {
                 throw new ArgumentOutOfRangeException("digits", "can't less than zero");
             // Roughly one element per two requested digits plus two spare; e.g. digits 10 gives n
             // 7 and n1 8.
-            int n = Math.Max(5, (digits + 1) / 2 + 2), n1 = n + 1, n2 = n1 << 1;
+            int n = Math.Max(5, (digits + 1) / 2 + 2), n1 = n + 1;
             var pi = new byte[n1];
             var s = new byte[n1];
             var d = new byte[n << 1];
