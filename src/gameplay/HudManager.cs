@@ -51,15 +51,15 @@ namespace gameplay
             {
                 Text floatingWord = _floatingWordList[i];
                 RectTransform tran = (RectTransform)floatingWord.transform;
-                int hp_hud_id = tran.GetInstanceID();
-                if (!_floatingWordLifes.ContainsKey(hp_hud_id))
+                int wordID = tran.GetInstanceID();
+                if (!_floatingWordLifes.ContainsKey(wordID))
                 {
                     _floatingWordPool.put(tran.gameObject);
                     _floatingWordList.RemoveAt(i);
                     continue;
                 }
 
-                float[] floatingWordTime = _floatingWordLifes[hp_hud_id];
+                float[] floatingWordTime = _floatingWordLifes[wordID];
                 float runningTime = floatingWordTime[0];
                 float maxTime = floatingWordTime[1];
                 float distance = floatingWordTime[2];
@@ -110,19 +110,19 @@ namespace gameplay
             wordTrans.anchoredPosition3D = screenPos;
             _floatingWordList.Add(wordText);
 
-            int hp_hud_id = wordTrans.GetInstanceID();
+            int wordID = wordTrans.GetInstanceID();
             // Pooled words keep their instance id, so the life entry is reused instead of added
             // again.
-            if (_floatingWordLifes.ContainsKey(hp_hud_id))
+            if (_floatingWordLifes.ContainsKey(wordID))
             {
-                float[] floatingWordTime = _floatingWordLifes[hp_hud_id];
+                float[] floatingWordTime = _floatingWordLifes[wordID];
                 floatingWordTime[0] = 0;
                 floatingWordTime[1] = time;
                 floatingWordTime[2] = distance;
                 floatingWordTime[3] = screenPos.y;
                 return;
             }
-            _floatingWordLifes.Add(hp_hud_id, new float[] { 0, time, distance, screenPos.y });
+            _floatingWordLifes.Add(wordID, new float[] { 0, time, distance, screenPos.y });
         }
 
         public void showFloatingWordHudInWorld(string floatingStr, Vector3 worldPos, Color hurtColor, int fontSize, float distance=100f, float time=1f, bool localization=false)
